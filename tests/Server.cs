@@ -1,0 +1,54 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+
+// Starts the game server stand-in once, on a free loopback port that GAME_SERVER points at, and plays
+// the steps that many tests begin with.
+static class Server
+{
+	static int players;
+
+	static Server()
+	{
+		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+		free.Start();
+		int port = ((IPEndPoint)free.LocalEndpoint).Port;
+		free.Stop();
+		new GameServer(port).Start();
+		Environment.SetEnvironmentVariable("GAME_SERVER", "http://127.0.0.1:" + port);
+	}
+
+	public static string NewName()
+	{
+		return "player" + Interlocked.Increment(ref players);
+	}
+
+	// Fills the register panel and clicks its button, from the title scene.
+	public static Player Register(string name, string password = "pw")
+	{
+		Player player = new Player();
+		player.Run("click Enrol");
+		player.Run("type Canvas/EnrolGB/name image/InputField = " + name);
+		player.Run("type Canvas/EnrolGB/password image/InputField = " + password);
+		player.Run("click EnrolButtonDown");
+		return player;
+	}
+
+	public static Player LogIn(string name, string password)
+	{
+		Player player = new Player();
+		player.Run("type Canvas/EnterBG/account image/InputField = " + name);
+		player.Run("type Canvas/EnterBG/password image/InputField = " + password);
+		player.Run("click EnterGame");
+		return player;
+	}
+
+	// Registers a new player and logs in: the player is left in the lobby.
+	public static Player NewPlayer()
+	{
+		string name = NewName();
+		Register(name);
+		return LogIn(name, "pw");
+	}
+}
