@@ -43,7 +43,7 @@ public class BattleBoundary : MonoBehaviour
 	            card_arr.Add(StaticCard.stringchangeint(Room.card[k]));
 	            Debug.Log(card_arr[k]);
 	            if (k==10)
-	                GameObject.Find("Canvas/third/p (11）")
+	                GameObject.Find("Canvas/third/p (11)")
 	                    .GetComponent<Image>().sprite = cardsprite[card_arr[k]];
 	            else if(k==11)
 	                GameObject.Find("Canvas/third/p (12)")

@@ -44,7 +44,7 @@ public class Room : MonoBehaviour
         ProcessStartInfo start = new ProcessStartInfo();
         Process p = new Process();
         // Quoting keeps the script path a single argument even if it contains spaces.
-        string path = QuoteArgument("D:\\thirdteen\\" + sArgName);
+        string path = QuoteArgument((Environment.GetEnvironmentVariable("THIRDTEEN_DIR") ?? "D:\\thirdteen\\") + sArgName);
         // A null separator splits on any whitespace, and RemoveEmptyEntries drops blanks from
         // repeated spaces. A null _card yields no card arguments.
         string[] cards = (StaticCard._card ?? "").Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
@@ -52,7 +52,7 @@ public class Room : MonoBehaviour
         {
             path = path + " " + QuoteArgument(c);
         }
-        start.FileName = "C:\\Users\\player\\python.exe";
+        start.FileName = Environment.GetEnvironmentVariable("PYTHON") ?? "C:\\Users\\player\\python.exe";
         start.UseShellExecute = false;
         start.Arguments = path;
         start.RedirectStandardOutput = true;//重定向输出 

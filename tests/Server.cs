@@ -1,6 +1,8 @@
 using System;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Runtime.CompilerServices;
 using System.Threading;
 
 // Starts the game server stand-in once, on a free loopback port that GAME_SERVER points at, and plays
@@ -8,6 +10,17 @@ using System.Threading;
 static class Server
 {
 	static int players;
+
+	// Points Room at python3 and the project's thirdteen/ folder, unless the settings are given.
+	[ModuleInitializer]
+	internal static void Settings()
+	{
+		string folder = AppContext.BaseDirectory;
+		while (!Directory.Exists(Path.Combine(folder, "thirdteen")))
+			folder = Path.GetDirectoryName(folder);
+		Environment.SetEnvironmentVariable("PYTHON", Environment.GetEnvironmentVariable("PYTHON") ?? "python3");
+		Environment.SetEnvironmentVariable("THIRDTEEN_DIR", Environment.GetEnvironmentVariable("THIRDTEEN_DIR") ?? Path.Combine(folder, "thirdteen") + "/");
+	}
 
 	static Server()
 	{

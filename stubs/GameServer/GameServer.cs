@@ -105,6 +105,28 @@ public class GameServer
 			tokens.Remove(token);
 			return Status(0);
 		}
+		if (request == "POST /game/open")
+		{
+			string[] deck = Enumerable.Range(0, 52).Select(i => "&#$*"[i / 13] + ranks[i % 13]).OrderBy(card => random.Next()).ToArray();
+			Match match = new Match { id = matches.Count + 1, player = player, seats = new string[4][] };
+			for (int seat = 0; seat < 4; seat++)
+				match.seats[seat] = deck.Skip(13 * seat).Take(13).ToArray();
+			matches.Add(match);
+			return new { status = 0, data = new { match.id, card = string.Join(" ", match.seats[0]) } };
+		}
+		if (request == "POST /game/submit")
+		{
+			JsonData rows = body["card"];
+			if (!rows.IsArray || rows.Count != 3 || Enumerable.Range(0, 3).Any(row => ((string)rows[row]).Split(' ').Length != (row == 0 ? 3 : 5)))
+				return Status(2005);
+			Match match = matches.Find(m => m.id == (int)body["id"] && m.player == player && m.rows == null);
+			if (match == null) return Status(2004);
+			string[] submitted = { (string)rows[0], (string)rows[1], (string)rows[2] };
+			if (!string.Join(" ", submitted).Split(' ').OrderBy(card => card).SequenceEqual(match.seats[0].OrderBy(card => card)))
+				return Status(2002);
+			match.rows = submitted;
+			return Status(0);
+		}
 		return Status(404);
 	}
 }
