@@ -81,13 +81,14 @@ public class PersonCenter : MonoBehaviour
                 for (int i = 0; i < 4; i++)
                 {
 
-                    player_name1 = BattleContentResults["data"]["detail"][i]["name"].ToString();
-                    player_score[i] = BattleContentResults["data"]["detail"][i]["score"].ToString();
-                    player_cardup[i] = BattleContentResults["data"]["detail"][i]["card"][0].ToString();
-                    player_cardmiddle[i] = BattleContentResults["data"]["detail"][i]["card"][1].ToString();
-                    player_carddown[i] = BattleContentResults["data"]["detail"][i]["card"][2].ToString();
+                    StaticCard.player_name[i] = BattleContentResults["data"]["detail"][i]["name"].ToString();
+                    StaticCard.player_score[i] = BattleContentResults["data"]["detail"][i]["score"].ToString();
+                    StaticCard.player_cardup[i] = BattleContentResults["data"]["detail"][i]["card"][0].ToString();
+                    StaticCard.player_cardmiddle[i] = BattleContentResults["data"]["detail"][i]["card"][1].ToString();
+                    StaticCard.player_carddown[i] = BattleContentResults["data"]["detail"][i]["card"][2].ToString();
                 }
                 // Scene 6 is loaded only after all four entries have been copied.
+                StaticCard.into_player_card();
                 SceneManager.LoadScene(6);
             }
             else
@@ -156,9 +157,8 @@ public class PersonCenter : MonoBehaviour
     public void BattleFix()
     {
         int i;
-        // Start index is (page label − 1) × 5, e.g. label 3 gives entries 10–14. int.Parse throws
-        // if the label is not an integer.
-        i = ((int.Parse(GameObject.Find("Canvas/BattleAsk/page").GetComponent<Text>().text) - 1) * 5);
+        // The server sends only the requested page, so its rows start at entry 0.
+        i = 0;
         if (i < BattleNummax)
         {
             GameObject.Find("Canvas/BattleAsk/ListContent/list1/Text").GetComponent<Text>().text = BattleResults["data"][i]["id"].ToString();
@@ -222,7 +222,7 @@ public class PersonCenter : MonoBehaviour
     public void ListFix()
     {
         int i;
-        // Same paging as BattleFix: label 2 shows entries 5–9. If fewer remain, the later rows
+        // The whole ranking is cached: label 2 shows entries 5–9. If fewer remain, the later rows
         // keep their old text.
         i = ((int.Parse(GameObject.Find("Canvas/List/page").GetComponent<Text>().text) - 1) * 5);
         if (i < nummax)

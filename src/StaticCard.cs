@@ -3,12 +3,12 @@
 /// </summary>
 public static class StaticCard
 {
-    public static string[] player_name;
-    public static string[] player_score;
-    public static string[] player_cardup;
-    public static string[] player_cardmiddle;
-    public static string[] player_carddown;
-    public static string[] player_card;
+    public static string[] player_name = new string[4];
+    public static string[] player_score = new string[4];
+    public static string[] player_cardup = new string[4];
+    public static string[] player_cardmiddle = new string[4];
+    public static string[] player_carddown = new string[4];
+    public static string[] player_card = new string[52];
 
     public static string[] card;
     public static string _card;

@@ -90,10 +90,6 @@ public class OfflineTests
 		StaticCard.into_fixcard();
 		Assert.Equal(new[] { "&A &2 &3", "&4 &5 &6 &7 &8", "&9 &10 &J &Q &K" }, StaticCard.cardfix);
 
-		StaticCard.player_cardup = new string[4];
-		StaticCard.player_cardmiddle = new string[4];
-		StaticCard.player_carddown = new string[4];
-		StaticCard.player_card = new string[52];
 		for (int i = 0; i < 4; i++)
 		{
 			StaticCard.player_cardup[i] = "&A &2 &3";

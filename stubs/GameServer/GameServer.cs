@@ -127,6 +127,22 @@ public class GameServer
 			match.rows = submitted;
 			return Status(0);
 		}
+		if (request == "GET /history")
+		{
+			int id = int.Parse(query["player_id"]), limit = int.Parse(query["limit"]), page = int.Parse(query["page"]);
+			var finished = matches.Where(m => m.player.id == id && m.rows != null).Skip(page * limit).Take(limit);
+			return new { status = 0, data = finished.Select(m => new { m.id, score = 0 }).ToArray() };
+		}
+		if (request.StartsWith("GET /history/"))
+		{
+			Match match = matches.Find(m => m.rows != null && request == "GET /history/" + m.id);
+			if (match == null) return Status(3001);
+			var detail = Enumerable.Range(0, 4).Select(seat => seat == 0
+				? new { player_id = match.player.id, match.player.name, score = 0, card = match.rows }
+				: new { player_id = 0, name = "seat " + (seat + 1), score = 0, card = new[] { string.Join(" ", match.seats[seat].Take(3)),
+					string.Join(" ", match.seats[seat].Skip(3).Take(5)), string.Join(" ", match.seats[seat].Skip(8)) } });
+			return new { status = 0, data = new { match.id, detail = detail.ToArray() } };
+		}
 		return Status(404);
 	}
 }
