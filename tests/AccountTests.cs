@@ -1,11 +1,10 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Scene;
 
 public class AccountTests
 {
-	static Text Label(string path) => GameObject.Find(path).GetComponent<Text>();
-
 	[Fact]
 	public void RegisterShowsLoginPanelAndClearsFields()
 	{

@@ -3,17 +3,14 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Scene;
 
 public class MatchTests
 {
-	static Text Label(string path) => GameObject.Find(path).GetComponent<Text>();
-
 	// A new player opens a match from the room: the arrange scene is left open.
 	static Player OpenMatch(TextWriter output = null)
 	{
-		Server.NewPlayer();
-		Player player = new Player(output);
-		player.Run("load 1");
+		Player player = Server.NewPlayer(output);
 		player.Run("click CreatRoomButton");
 		player.Run("click BattleBegin");
 		return player;

@@ -2,13 +2,12 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Scene;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 public class OfflineTests
 {
-	static Text Label(string path) => GameObject.Find(path).GetComponent<Text>();
-
 	[Fact]
 	public void TitleButtonsSwitchButtonsAndPanels()
 	{

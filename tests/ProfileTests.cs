@@ -2,11 +2,10 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Scene;
 
 public class ProfileTests
 {
-	static Text Label(string path) => GameObject.Find(path).GetComponent<Text>();
-
 	// A new player finishes matches from the room and opens the profile; gives the match ids.
 	static List<string> FinishMatches(int count, out Player player)
 	{

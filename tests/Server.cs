@@ -4,6 +4,14 @@ using System.Net;
 using System.Net.Sockets;
 using System.Runtime.CompilerServices;
 using System.Threading;
+using UnityEngine;
+using UnityEngine.UI;
+
+// Reads the open scene as a test sees it.
+static class Scene
+{
+	public static Text Label(string path) => GameObject.Find(path).GetComponent<Text>();
+}
 
 // Starts the game server stand-in once, on a free loopback port that GAME_SERVER points at, and plays
 // the steps that many tests begin with.
@@ -48,9 +56,9 @@ static class Server
 		return player;
 	}
 
-	public static Player LogIn(string name, string password)
+	public static Player LogIn(string name, string password, TextWriter output = null)
 	{
-		Player player = new Player();
+		Player player = new Player(output);
 		player.Run("type Canvas/EnterBG/account image/InputField = " + name);
 		player.Run("type Canvas/EnterBG/password image/InputField = " + password);
 		player.Run("click EnterGame");
@@ -58,10 +66,10 @@ static class Server
 	}
 
 	// Registers a new player and logs in: the player is left in the lobby.
-	public static Player NewPlayer()
+	public static Player NewPlayer(TextWriter output = null)
 	{
 		string name = NewName();
 		Register(name);
-		return LogIn(name, "pw");
+		return LogIn(name, "pw", output);
 	}
 }
