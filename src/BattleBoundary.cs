@@ -97,7 +97,7 @@ public class BattleBoundary : MonoBehaviour
 	    webRequest.downloadHandler = new DownloadHandlerBuffer();
 
 	    yield return webRequest.SendWebRequest();
-	    if (webRequest.isDone)
+	    if (webRequest.error == null)
 	    {
 		    JsonData state = JsonMapper.ToObject(webRequest.downloadHandler.text);
 

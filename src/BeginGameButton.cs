@@ -48,7 +48,7 @@ public class BeginGameButton : MonoBehaviour
 		webRequest.downloadHandler = new DownloadHandlerBuffer();
 
 		yield return webRequest.SendWebRequest();
-		if (webRequest.isDone)
+		if (webRequest.error == null)
 		{
 			JsonData state = JsonMapper.ToObject(webRequest.downloadHandler.text);
 
@@ -90,7 +90,7 @@ public class BeginGameButton : MonoBehaviour
 		webRequest.downloadHandler = new DownloadHandlerBuffer();
 
 		yield return webRequest.SendWebRequest();
-		if (webRequest.isDone)
+		if (webRequest.error == null)
 		{
 			JsonData state = JsonMapper.ToObject(webRequest.downloadHandler.text);
 
@@ -143,7 +143,7 @@ public class BeginGameButton : MonoBehaviour
 		webRequest.downloadHandler = new DownloadHandlerBuffer();
 
 		yield return webRequest.SendWebRequest();
-		if (webRequest.isDone)
+		if (webRequest.error == null)
 		{
 			JsonData state = JsonMapper.ToObject(webRequest.downloadHandler.text);
 			if (state["status"].ToJson() == "1001")

@@ -28,7 +28,7 @@ public class GameButton : MonoBehaviour
 		webRequest.downloadHandler = new DownloadHandlerBuffer();
 
 		yield return webRequest.SendWebRequest();
-		if (webRequest.isDone)
+		if (webRequest.error == null)
 		{
 			JsonData state = JsonMapper.ToObject(webRequest.downloadHandler.text);
 

@@ -67,7 +67,7 @@ public class PersonCenter : MonoBehaviour
         webRequest.SetRequestHeader("X-Auth-Token", PlayerPrefs.GetString("X-Auth-Token"));
         webRequest.downloadHandler = new DownloadHandlerBuffer();
         yield return webRequest.SendWebRequest();
-        if (webRequest.isDone)
+        if (webRequest.error == null)
         {
             string results = webRequest.downloadHandler.text;
             Debug.Log(results);
@@ -126,7 +126,7 @@ public class PersonCenter : MonoBehaviour
         webRequest.downloadHandler = new DownloadHandlerBuffer();
         yield return webRequest.SendWebRequest();
         //data获取
-        if (webRequest.isDone)
+        if (webRequest.error == null)
         {
             string results = webRequest.downloadHandler.text;
             Debug.Log(results);
@@ -198,7 +198,7 @@ public class PersonCenter : MonoBehaviour
         webRequest.downloadHandler = new DownloadHandlerBuffer();
         yield return webRequest.SendWebRequest();
         //data获取
-        if (webRequest.isDone)
+        if (webRequest.error == null)
         {
             string results = webRequest.downloadHandler.text;
             // The rank response is a top-level JSON array with no status field. It is indexed

@@ -131,7 +131,7 @@ public class Room : MonoBehaviour
         webRequest.downloadHandler = new DownloadHandlerBuffer();
         yield return webRequest.SendWebRequest();
         //data获取
-        if (webRequest.isDone)
+        if (webRequest.error == null)
         {
             JsonData results = JsonMapper.ToObject(webRequest.downloadHandler.text);
             // ToJson yields "0" only for a numeric status; a string status would serialize with

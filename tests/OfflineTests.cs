@@ -1,3 +1,4 @@
+using System;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -67,6 +68,46 @@ public class OfflineTests
 		player.Run("load 4");
 		player.Run("click ExitButton");
 		Assert.Equal(1, player.scene);
+	}
+
+	[Fact]
+	public void ServerDownLeavesEachSceneAsItWas()
+	{
+		int port = Server.FreePort();
+		string server = Environment.GetEnvironmentVariable("GAME_SERVER");
+		Environment.SetEnvironmentVariable("GAME_SERVER", "http://127.0.0.1:" + port);
+		try
+		{
+			Player player = new Player();
+			player.Run("type Canvas/EnterBG/account image/InputField = alice");
+			player.Run("type Canvas/EnterBG/password image/InputField = pw");
+			player.Run("click EnterGame");
+			player.Run("click Enrol");
+			player.Run("type Canvas/EnrolGB/name image/InputField = alice");
+			player.Run("type Canvas/EnrolGB/password image/InputField = pw");
+			player.Run("click EnrolButtonDown");
+			player.Run("toggle Canvas/EnrolGB/account image/Toggle");
+			player.Run("click EnrolButtonDown");
+			Assert.Equal(0, player.scene);
+			player.Run("load 1");
+			player.Run("click CancelButton");
+			player.Run("load 2");
+			player.Run("click BattleBegin");
+			Room.card = "&A &2 &3 &4 &5 &6 &7 &8 &9 &10 &J &Q &K".Split(' ');
+			player.Run("load 3");
+			player.Run("click BattleResult");
+			Assert.Equal(3, player.scene);
+			player.Run("load 5");
+			player.Run("click BattleButton");
+			Label("Canvas/BattleAsk/ListContent/list1/Text").text = "1";
+			player.Run("click BattleAskButton Canvas/BattleAsk/ListContent/list1/Button");
+			player.Run("click ListButton");
+			Assert.Equal(5, player.scene);
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("GAME_SERVER", server);
+		}
 	}
 
 	[Fact]

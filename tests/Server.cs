@@ -32,12 +32,19 @@ static class Server
 
 	static Server()
 	{
+		int port = FreePort();
+		new GameServer(port).Start();
+		Environment.SetEnvironmentVariable("GAME_SERVER", "http://127.0.0.1:" + port);
+	}
+
+	// A loopback port that nothing listens on.
+	public static int FreePort()
+	{
 		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
 		free.Start();
 		int port = ((IPEndPoint)free.LocalEndpoint).Port;
 		free.Stop();
-		new GameServer(port).Start();
-		Environment.SetEnvironmentVariable("GAME_SERVER", "http://127.0.0.1:" + port);
+		return port;
 	}
 
 	public static string NewName()

@@ -256,12 +256,13 @@ namespace UnityEngine.Networking
 			{
 				using (HttpResponseMessage response = client.Send(request))
 					downloadHandler.text = response.Content.ReadAsStringAsync().Result;
-				isDone = true;
 			}
 			catch (Exception e)
 			{
 				error = e.Message;
 			}
+			// As in Unity, the request is done once it has ended, whether or not it failed.
+			isDone = true;
 			return this;
 		}
 	}
