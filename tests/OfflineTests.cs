@@ -148,8 +148,10 @@ public class OfflineTests
 		int pos = 0;
 		TMP_DigitValidator validator = new TMP_DigitValidator();
 		Assert.Equal('7', validator.Validate(ref text, ref pos, '7'));
+		Assert.Equal("7", text);
 		Assert.Equal(1, pos);
 		Assert.Equal((char)0, validator.Validate(ref text, ref pos, 'a'));
+		Assert.Equal("7", text);
 		Assert.Equal(1, pos);
 	}
 

@@ -16,8 +16,9 @@ namespace TMPro
             // Check if input character is a digit between 0 and 9 and return it if true.
             if (ch >= '0' && ch <= '9')
             {
-                // Moves the caret past the accepted digit. Returning (char)0 rejects the
-                // character.
+                // Appends the accepted digit and moves the caret past it. Returning (char)0
+                // rejects the character.
+                text += ch;
                 pos += 1;
                 return ch;
             }
