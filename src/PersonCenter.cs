@@ -51,12 +51,12 @@ public class PersonCenter : MonoBehaviour
         }
     }
     /// <summary>
-    /// Mirrors the stored signature into the sign label every frame. ExitButton and BattleAskButton
-    /// write that label back to "sign" before leaving the scene.
+    /// Mirrors the sign field, which Awake fills from the stored signature, into its label every
+    /// frame. ExitButton and BattleAskButton write that label back to "sign" before leaving the scene.
     /// </summary>
     private void Update()//在此更改页面数据
     {
-        GameObject.Find("Canvas/sign/Text").GetComponent<Text>().text = PlayerPrefs.GetString("sign");
+        GameObject.Find("Canvas/sign/Text").GetComponent<Text>().text = GameObject.Find("Canvas/sign").GetComponent<InputField>().text;
     }
     //战局详情数据
     IEnumerator BattleContentGet(int IdText)
@@ -264,7 +264,7 @@ public class PersonCenter : MonoBehaviour
     //退出按钮
     public void ExitButton()
     {
-        // Saves the edited signature so Awake and Update show it when this scene is opened again.
+        // Saves the edited signature so Awake shows it when this scene is opened again.
         PlayerPrefs.SetString("sign", GameObject.Find("Canvas/sign/Text").GetComponent<Text>().text);
         SceneManager.LoadScene(1);
     }

@@ -37,7 +37,7 @@ public class ProfileTests
 		player.Run("click CenterButton");
 		Assert.True(GameObject.Find("Canvas/Person").activeSelf);
 		Assert.False(GameObject.Find("Canvas/BattleAsk").activeSelf);
-		Label("Canvas/sign/Text").text = "bye";
+		player.Run("type Canvas/sign = bye");
 		player.Run("click ExitButton");
 		Assert.Equal(1, player.scene);
 		Assert.Equal("bye", PlayerPrefs.GetString("sign"));
