@@ -63,8 +63,8 @@ public class Room : MonoBehaviour
         p.StartInfo = start;//加入到进程属性中 
         p.Start();//运行进程 
 
-        p.BeginOutputReadLine();
         p.OutputDataReceived += new DataReceivedEventHandler(Out_RecvData);//对收到的数据处理 
+        p.BeginOutputReadLine();
         // This blocks the calling thread until the script exits. WaitForExit() without a timeout
         // also waits for the asynchronous output handlers, so the last line is stored before this
         // returns.
