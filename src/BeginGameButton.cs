@@ -56,7 +56,7 @@ public class BeginGameButton : MonoBehaviour
 			{
 				GameObject.Find("Canvas/EnrolGB/tip").GetComponent<Text>().text = "昵称已被使用";
 			}
-			else
+			else if (state["status"].ToJson() == "0")
 			{
 				
 				EnterBG.SetActive(true);
@@ -106,7 +106,7 @@ public class BeginGameButton : MonoBehaviour
 			{
 				GameObject.Find("Canvas/EnterBG/text").GetComponent<Text>().text = "登录错误";
 			}
-			else
+			else if (state["status"].ToJson() == "0")
 			{
 				
 				PlayerPrefs.SetString("X-Auth-Token", (state["data"]["token"]).ToString());
@@ -158,7 +158,7 @@ public class BeginGameButton : MonoBehaviour
 			{
 				GameObject.Find("Canvas/EnrolGB/tip").GetComponent<Text>().text = "教务处认证失败";
 			}
-			else
+			else if (state["status"].ToJson() == "0")
 			{
 				EnterBG.SetActive(true);
 				GameObject.Find("Canvas/EnrolGB/name image/InputField/Text name").GetComponent<Text>().text = "";
