@@ -90,7 +90,7 @@ public class BattleBoundary : MonoBehaviour
 	    byte[] bodyRaw = System.Text.Encoding.UTF8.GetBytes(a);
 	    //发送POST请求
 	    UnityWebRequest webRequest =
-		    new UnityWebRequest("http://api.game-server.example/game/submit", "POST");
+		    new UnityWebRequest("https://api.game-server.example/game/submit", "POST");
 	    webRequest.uploadHandler = new UploadHandlerRaw(bodyRaw);
 	    webRequest.SetRequestHeader("X-Auth-Token", PlayerPrefs.GetString("X-Auth-Token"));
 	    webRequest.SetRequestHeader("Content-Type", "application/json;charset=utf-8");

@@ -42,7 +42,7 @@ public class BeginGameButton : MonoBehaviour
 		byte[] bodyRaw = System.Text.Encoding.UTF8.GetBytes(a);
 		//发送POST请求
 		UnityWebRequest webRequest =
-			new UnityWebRequest("http://www.game-server.example:12300/register", "POST");
+			new UnityWebRequest("https://www.game-server.example:12300/register", "POST");
 		webRequest.uploadHandler = new UploadHandlerRaw(bodyRaw);
 		webRequest.SetRequestHeader("Content-Type", "application/json;charset=utf-8");
 		webRequest.downloadHandler = new DownloadHandlerBuffer();
@@ -84,7 +84,7 @@ public class BeginGameButton : MonoBehaviour
 		byte[] bodyRaw = System.Text.Encoding.UTF8.GetBytes(a);
 		//发送POST请求
 		UnityWebRequest webRequest =
-			new UnityWebRequest("http://api.game-server.example/auth/login", "POST");
+			new UnityWebRequest("https://api.game-server.example/auth/login", "POST");
 		webRequest.uploadHandler = new UploadHandlerRaw(bodyRaw);
 		webRequest.SetRequestHeader("Content-Type", "application/json;charset=utf-8");
 		webRequest.downloadHandler = new DownloadHandlerBuffer();
@@ -137,7 +137,7 @@ public class BeginGameButton : MonoBehaviour
 		byte[] bodyRaw = System.Text.Encoding.UTF8.GetBytes(a);
 		//发送POST请求
 		UnityWebRequest webRequest =
-			new UnityWebRequest("http://api.game-server.example/auth/register2", "POST");
+			new UnityWebRequest("https://api.game-server.example/auth/register2", "POST");
 		webRequest.uploadHandler = new UploadHandlerRaw(bodyRaw);
 		webRequest.SetRequestHeader("Content-Type", "application/json;charset=utf-8");
 		webRequest.downloadHandler = new DownloadHandlerBuffer();

@@ -23,7 +23,7 @@ public class GameButton : MonoBehaviour
 	IEnumerator Cancle()
 	{
 		UnityWebRequest webRequest =
-			new UnityWebRequest("http://www.game-server.example:12300/auth/logout", "POST");
+			new UnityWebRequest("https://www.game-server.example:12300/auth/logout", "POST");
 		webRequest.SetRequestHeader("X-Auth-Token", PlayerPrefs.GetString("X-Auth-Token"));
 		webRequest.downloadHandler = new DownloadHandlerBuffer();
 

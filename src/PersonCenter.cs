@@ -62,7 +62,7 @@ public class PersonCenter : MonoBehaviour
     IEnumerator BattleContentGet(int IdText)
     {
         //url参数
-        UnityWebRequest webRequest = new UnityWebRequest("http://cardgame.example/history/" + IdText, "GET");
+        UnityWebRequest webRequest = new UnityWebRequest("https://cardgame.example/history/" + IdText, "GET");
         //header添加
         webRequest.SetRequestHeader("X-Auth-Token", PlayerPrefs.GetString("X-Auth-Token"));
         webRequest.downloadHandler = new DownloadHandlerBuffer();
@@ -118,7 +118,7 @@ public class PersonCenter : MonoBehaviour
         Debug.Log(BattlejsonData);
         byte[] BattldateToSend = System.Text.Encoding.UTF8.GetBytes(BattlejsonData);
         //url参数
-        UnityWebRequest webRequest = new UnityWebRequest("http://cardgame.example/history?" + "player_id=" + PlayerPrefs.GetInt("player_id") + "&limit=" + 5 + "&page=" + pageint, "GET");
+        UnityWebRequest webRequest = new UnityWebRequest("https://cardgame.example/history?" + "player_id=" + PlayerPrefs.GetInt("player_id") + "&limit=" + 5 + "&page=" + pageint, "GET");
         // The same parameters are sent both in the query string and as a JSON body.
         webRequest.uploadHandler = new UploadHandlerRaw(BattldateToSend);
         //header添加

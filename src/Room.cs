@@ -125,7 +125,7 @@ public class Room : MonoBehaviour
     IEnumerator Open()
     {
         //url参数
-        UnityWebRequest webRequest = new UnityWebRequest("http://cardgame.example/game/open", "POST");
+        UnityWebRequest webRequest = new UnityWebRequest("https://cardgame.example/game/open", "POST");
         //header添加
         webRequest.SetRequestHeader("X-Auth-Token", PlayerPrefs.GetString("X-Auth-Token"));
         webRequest.downloadHandler = new DownloadHandlerBuffer();
