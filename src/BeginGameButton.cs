@@ -38,8 +38,7 @@ public class BeginGameButton : MonoBehaviour
 		JsonData data = new JsonData();//json 打包
 		data["username"] = username;
 		data["password"] = password;
-		string a = data.ToJson();
-		byte[] bodyRaw = System.Text.Encoding.UTF8.GetBytes(a);
+		byte[] bodyRaw = System.Text.Encoding.UTF8.GetBytes(data.ToJson());
 		//发送POST请求
 		UnityWebRequest webRequest =
 			new UnityWebRequest("https://www.game-server.example:12300/register", "POST");
@@ -80,8 +79,7 @@ public class BeginGameButton : MonoBehaviour
 		JsonData data = new JsonData();//json 打包
 		data["username"] = username;
 		data["password"] = password;
-		string a = data.ToJson();
-		byte[] bodyRaw = System.Text.Encoding.UTF8.GetBytes(a);
+		byte[] bodyRaw = System.Text.Encoding.UTF8.GetBytes(data.ToJson());
 		//发送POST请求
 		UnityWebRequest webRequest =
 			new UnityWebRequest("https://api.game-server.example/auth/login", "POST");
@@ -133,8 +131,7 @@ public class BeginGameButton : MonoBehaviour
 		data["password"] = password;
 		data["student_number"] = student_num;
 		data["student_password"] = student_password;
-		string a = data.ToJson();
-		byte[] bodyRaw = System.Text.Encoding.UTF8.GetBytes(a);
+		byte[] bodyRaw = System.Text.Encoding.UTF8.GetBytes(data.ToJson());
 		//发送POST请求
 		UnityWebRequest webRequest =
 			new UnityWebRequest("https://api.game-server.example/auth/register2", "POST");
@@ -201,21 +198,16 @@ public class BeginGameButton : MonoBehaviour
 
 	public void EnrolButtonDown() //与服务器交互
 	{
-		string name, xuehao, pw, xuehaopw;
-		string name1 = (GameObject.Find("Canvas/EnrolGB/name image/InputField/Text name")
-			.GetComponent<Text>().text);
-		string pw1 = (GameObject.Find("Canvas/EnrolGB/password image/InputField")
-			.GetComponent<InputField>().text);
+		string name = GameObject.Find("Canvas/EnrolGB/name image/InputField/Text name")
+			.GetComponent<Text>().text;
+		string pw = GameObject.Find("Canvas/EnrolGB/password image/InputField")
+			.GetComponent<InputField>().text;
 		
 		
-		xuehao = (GameObject.Find("Canvas/EnrolGB/account image/InputField/Text account")
-			.GetComponent<Text>().text);
-		xuehaopw = (GameObject.Find("Canvas/EnrolGB/account password image/InputField")
-			.GetComponent<InputField>().text);
-		name = name1.ToString();
-		pw = pw1.ToString();
-		xuehao = xuehao.ToString();
-		xuehaopw = xuehaopw.ToString();
+		string xuehao = GameObject.Find("Canvas/EnrolGB/account image/InputField/Text account")
+			.GetComponent<Text>().text;
+		string xuehaopw = GameObject.Find("Canvas/EnrolGB/account password image/InputField")
+			.GetComponent<InputField>().text;
 		if ((name != "") && (pw != ""))
 		{
 
@@ -241,15 +233,11 @@ public class BeginGameButton : MonoBehaviour
 	public void EnterGame() //进入游戏界面
 	{
 		input3.contentType = InputField.ContentType.Standard;
-		string name;
-		string pw;
 		
-		string name1 = (GameObject.Find("Canvas/EnterBG/account image/InputField/Text account")
-			.GetComponent<Text>().text);
-		string pw1 = (GameObject.Find("Canvas/EnterBG/password image/InputField")
-			.GetComponent<InputField>().text);
-		name = name1.ToString();
-		pw = pw1.ToString();
+		string name = GameObject.Find("Canvas/EnterBG/account image/InputField/Text account")
+			.GetComponent<Text>().text;
+		string pw = GameObject.Find("Canvas/EnterBG/password image/InputField")
+			.GetComponent<InputField>().text;
 		if ((name != "") && (pw != ""))
 		{
 			{
