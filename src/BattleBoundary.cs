@@ -11,7 +11,7 @@ using Random = System.Random;
 public class BattleBoundary : MonoBehaviour
 {
     ArrayList cardarr;
-    string cardup_arr, cardmiddle_arr, carddown_arr;
+    string cardup, cardmiddle, carddown;
     List<int> card_arr;
         public Sprite[] cardsprite;
         // Use this for initialization
@@ -58,13 +58,13 @@ public class BattleBoundary : MonoBehaviour
 	        }
         cardarr = new ArrayList();
 
-        cardup_arr = Room.card[0] + " " + Room.card[1] + " " + Room.card[2];
-        cardmiddle_arr = Room.card[3] + " " + Room.card[4] + " " + Room.card[5] + " " + Room.card[6] + " " + Room.card[7];
-        carddown_arr = Room.card[8] + " " + Room.card[9] + " " + Room.card[10] + " " + Room.card[11] + " " + Room.card[12];
+        cardup = Room.card[0] + " " + Room.card[1] + " " + Room.card[2];
+        cardmiddle = Room.card[3] + " " + Room.card[4] + " " + Room.card[5] + " " + Room.card[6] + " " + Room.card[7];
+        carddown = Room.card[8] + " " + Room.card[9] + " " + Room.card[10] + " " + Room.card[11] + " " + Room.card[12];
 
-        cardarr.Add(cardup_arr);
-        cardarr.Add(cardmiddle_arr);
-        cardarr.Add(carddown_arr);
+        cardarr.Add(cardup);
+        cardarr.Add(cardmiddle);
+        cardarr.Add(carddown);
 	}
 
     // Update is called once per frame
@@ -76,18 +76,15 @@ public class BattleBoundary : MonoBehaviour
     IEnumerator Submit()
     {
 
-        JsonData data = new JsonData();//json 打包
-       data["id"] = PlayerPrefs.GetInt("id");
-       JsonWriter writer = new JsonWriter();
+        JsonWriter writer = new JsonWriter();
        
 	    writer.WriteArrayStart();
-	    writer.Write(cardup_arr);
-	    writer.Write(cardmiddle_arr);
-	    writer.Write(carddown_arr);
+	    writer.Write(cardup);
+	    writer.Write(cardmiddle);
+	    writer.Write(carddown);
 	    writer.WriteArrayEnd();
 	    Debug.Log(writer.ToString());
-	    string a = "{ \"id\":" + PlayerPrefs.GetInt("id") + ",\"card\": " + writer + "}";
-	    byte[] bodyRaw = System.Text.Encoding.UTF8.GetBytes(a);
+	    byte[] bodyRaw = System.Text.Encoding.UTF8.GetBytes("{ \"id\":" + PlayerPrefs.GetInt("id") + ",\"card\": " + writer + "}");
 	    //发送POST请求
 	    UnityWebRequest webRequest =
 		    new UnityWebRequest("https://api.game-server.example/game/submit", "POST");
