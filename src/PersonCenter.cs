@@ -59,10 +59,10 @@ public class PersonCenter : MonoBehaviour
         GameObject.Find("Canvas/sign/Text").GetComponent<Text>().text = GameObject.Find("Canvas/sign").GetComponent<InputField>().text;
     }
     //战局详情数据
-    IEnumerator BattleContentGet(int IdText)
+    IEnumerator BattleContentGet(int battleId)
     {
         //url参数
-        UnityWebRequest webRequest = new UnityWebRequest("https://cardgame.example/history/" + IdText, "GET");
+        UnityWebRequest webRequest = new UnityWebRequest("https://cardgame.example/history/" + battleId, "GET");
         //header添加
         webRequest.SetRequestHeader("X-Auth-Token", PlayerPrefs.GetString("X-Auth-Token"));
         webRequest.downloadHandler = new DownloadHandlerBuffer();
@@ -156,9 +156,8 @@ public class PersonCenter : MonoBehaviour
     //一页有5个数据
     public void BattleFix()
     {
-        int i;
         // The server sends only the requested page, so its rows start at entry 0.
-        i = 0;
+        int i = 0;
         if (i < BattleNummax)
         {
             GameObject.Find("Canvas/BattleAsk/ListContent/list1/Text").GetComponent<Text>().text = BattleResults["data"][i]["id"].ToString();
@@ -221,10 +220,9 @@ public class PersonCenter : MonoBehaviour
     //一页为5个数据
     public void ListFix()
     {
-        int i;
         // The whole ranking is cached: label 2 shows entries 5–9. If fewer remain, the later rows
         // keep their old text.
-        i = ((int.Parse(GameObject.Find("Canvas/List/page").GetComponent<Text>().text) - 1) * 5);
+        int i = (int.Parse(GameObject.Find("Canvas/List/page").GetComponent<Text>().text) - 1) * 5;
         if (i < nummax)
         {
             GameObject.Find("Canvas/List/ListContent/list1/Text").GetComponent<Text>().text = this.results[i]["player_id"].ToString();
@@ -337,11 +335,10 @@ public class PersonCenter : MonoBehaviour
     //战局按钮
     public void BattleAskButton()
     {
-        int batteldata;
         // The match id is read from the "Text" sibling of the clicked button, which BattleFix
         // fills with the id. int.Parse throws if that text is not numeric.
-        batteldata = int.Parse((EventSystem.current.currentSelectedGameObject.transform.parent.Find("Text").GetComponent<Text>()).text);
+        int battleId = int.Parse(EventSystem.current.currentSelectedGameObject.transform.parent.Find("Text").GetComponent<Text>().text);
         PlayerPrefs.SetString("sign", GameObject.Find("Canvas/sign/Text").GetComponent<Text>().text);
-        StartCoroutine(BattleContentGet(batteldata));
+        StartCoroutine(BattleContentGet(battleId));
     }
 }
