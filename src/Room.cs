@@ -9,7 +9,7 @@ using UnityEngine.UI;
 using System.Diagnostics;
 using Debug = UnityEngine.Debug;
 /// <summary>
-/// Lobby controller. It shows the profile, opens a match on the server, and runs an external Python
+/// Room controller. It shows the profile, opens a match on the server, and runs an external Python
 /// script to arrange the dealt cards.
 /// </summary>
 public class Room : MonoBehaviour
@@ -39,12 +39,12 @@ public class Room : MonoBehaviour
         string fileName = "thirdteen.2.py"; // 调用Python脚本名称
         RunPythonScript(fileName, "-u");
     }
-    public void RunPythonScript(string sArgName, string args = "")
+    public void RunPythonScript(string scriptName, string args = "")
     {
         ProcessStartInfo start = new ProcessStartInfo();
         Process p = new Process();
         // Quoting keeps the script path a single argument even if it contains spaces.
-        string path = QuoteArgument((Environment.GetEnvironmentVariable("THIRDTEEN_DIR") ?? "D:\\thirdteen\\") + sArgName);
+        string path = QuoteArgument((Environment.GetEnvironmentVariable("THIRDTEEN_DIR") ?? "D:\\thirdteen\\") + scriptName);
         // A null separator splits on any whitespace, and RemoveEmptyEntries drops blanks from
         // repeated spaces. A null _card yields no card arguments.
         string[] cards = (StaticCard._card ?? "").Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
